@@ -33,12 +33,12 @@ public class CharacterAnimationController : MonoBehaviour
             animation.Play("Player Appear");
             return;
         }
-        // Until the appear clip finishes, move and idle clips are held back; isIntro is never
-        // cleared, so this check runs every frame.
+        // Until the appear clip finishes, move and idle clips are held back; then the intro is over.
         if (isIntro && animation.isPlaying)
         {
             return;
         }
+        isIntro = false;
         
         if (playerControl.isMoving && !wasMoving)
         {
