@@ -18,8 +18,8 @@ public class ClickToDestroyTile : MonoBehaviour
             Vector3 clickpos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3Int cellpos = tilemap.WorldToCell(clickpos);
             // Clamping keeps a click outside the map on the nearest bounds cell, so that edge cell
-            // is cleared instead.
-            cellpos.Clamp(tilemap.cellBounds.min, tilemap.cellBounds.max);
+            // is cleared instead; max is exclusive, so the last cell inside is max - one.
+            cellpos.Clamp(tilemap.cellBounds.min, tilemap.cellBounds.max - Vector3Int.one);
             tilemap.SetTile(cellpos, null);
         }
     }

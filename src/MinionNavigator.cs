@@ -21,11 +21,12 @@ public class MinionNavigator : MonoBehaviour
     public void SetDestination(Vector3 newDestination)
     {
         Pathfinder.Path newPath = Pathfinder.Instance.GetPath(transform.position, newDestination);
-        // A null path leaves the current route and destination unchanged.
+        // A null path leaves the current route and destination unchanged; a path with no points
+        // (the minion's own cell) leaves it arrived.
         if (newPath != null)
         {
             pathToDestination = newPath;
-            headedToDestination = true;
+            headedToDestination = newPath.points.Length > 0;
             destination = newDestination;
             pathIndex = 0;
             timeSinceLastStep = 0;

@@ -26,6 +26,7 @@ public class ShipTests
         Level.Load(() =>
         {
             GameObject follower = Level.Body("Follower", 0, 0);
+            follower.layer = 8;
             follower.AddComponent<MinionNavigator>();
             needs = follower.AddComponent<Needs>();
             GameObject child = Level.Object("Health Bar", 0, 0);

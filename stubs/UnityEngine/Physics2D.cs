@@ -115,11 +115,12 @@ namespace UnityEngine
         {
             var contacts = new List<ContactPoint2D>();
             from.z = to.z = 0;
+            // One cell more each way, so that rounding at an edge misses no tile.
             Vector3Int low = map.WorldToCell(new Vector3(to.x - radius, to.y - radius, 0));
             Vector3Int high = map.WorldToCell(new Vector3(to.x + radius, to.y + radius, 0));
-            for (int x = low.x; x <= high.x; x++)
+            for (int x = low.x - 1; x <= high.x + 1; x++)
             {
-                for (int y = low.y; y <= high.y; y++)
+                for (int y = low.y - 1; y <= high.y + 1; y++)
                 {
                     var cell = new Vector3Int(x, y, 0);
                     Vector3 nearest = Nearest(map, cell, to);
