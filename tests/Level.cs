@@ -44,6 +44,30 @@ static class Level
         return body;
     }
 
+    // A follower on a layer of its own, with its carrying visual and a health bar child.
+    public static Needs Follower(float x, float y, float hungerRate)
+    {
+        GameObject follower = Body("Follower", x, y);
+        follower.layer = 8;
+        follower.AddComponent<MinionNavigator>();
+        Needs needs = follower.AddComponent<Needs>();
+        needs.hungerRate = hungerRate;
+        needs.carryingFoodVisual = Object("Carried Crystal", x, y);
+        needs.carryingFoodVisual.SetActive(false);
+        GameObject bar = Object("Health Bar", x, y);
+        bar.transform.SetParent(follower.transform);
+        bar.AddComponent<HealthBar>();
+        bar.AddComponent<SpriteRenderer>();
+        return needs;
+    }
+
+    public static Food Crystal(float x, float y)
+    {
+        GameObject crystal = Object("Crystal", x, y);
+        crystal.AddComponent<CircleCollider2D>().isTrigger = true;
+        return crystal.AddComponent<Food>();
+    }
+
     // Rows from the top down, the last row at y = 0: '#' a wall tile, 'R' a rock tile.
     public static Tilemap Map(params string[] rows)
     {

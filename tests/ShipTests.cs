@@ -22,18 +22,8 @@ public class ShipTests
     public void TheHealthBarHidesAtFullHealthAndOtherwiseScalesWithIt()
     {
         Needs needs = null;
-        SpriteRenderer bar = null;
-        Level.Load(() =>
-        {
-            GameObject follower = Level.Body("Follower", 0, 0);
-            follower.layer = 8;
-            follower.AddComponent<MinionNavigator>();
-            needs = follower.AddComponent<Needs>();
-            GameObject child = Level.Object("Health Bar", 0, 0);
-            child.transform.SetParent(follower.transform);
-            child.AddComponent<HealthBar>();
-            bar = child.AddComponent<SpriteRenderer>();
-        });
+        Level.Load(() => needs = Level.Follower(0, 0, 0.05f));
+        SpriteRenderer bar = needs.GetComponentInChildren<HealthBar>().GetComponent<SpriteRenderer>();
         Level.Run(0.02f);
         Assert.False(bar.enabled);
         needs.health = 0.4f;
