@@ -112,7 +112,7 @@ namespace UnityEngine
         public Vector3 position { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Vector3 right => rotation * new Vector3(1, 0, 0);
+        public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         internal Transform parent;
         internal readonly List<Transform> children = new List<Transform>();

@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        R = 114
+        R
     }
 
     // Axes hold until set again; presses and the scroll last one frame.
@@ -48,9 +48,11 @@ namespace UnityEngine
 
     public class Camera : Component
     {
+        // The screen is 800 by 600 pixels.
+        const float pixelWidth = 800;
+        const float pixelHeight = 600;
+
         public float orthographicSize = 5;
-        public int pixelWidth = 800;
-        public int pixelHeight = 600;
 
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
