@@ -41,11 +41,13 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static HashSet<(GameObject, GameObject)> touching = new HashSet<(GameObject, GameObject)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) =>
-            ignored.Add((System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2)));
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
+        }
 
-        static bool Ignored(Component a, Component b) =>
-            ignored.Contains((System.Math.Min(a.gameObject.layer, b.gameObject.layer), System.Math.Max(a.gameObject.layer, b.gameObject.layer)));
+        static bool Ignored(Component a, Component b) => ignored.Contains((a.gameObject.layer, b.gameObject.layer));
 
         internal static void Step()
         {
