@@ -54,6 +54,7 @@ public class MinionNavigator : MonoBehaviour
             if (Vector3.Distance(newPos, transform.position) < moveDist * 0.9f || timeSinceLastStep > 1)
             {
                 pathIndex += 1;
+                timeSinceLastStep = 0;
 
                 if (pathIndex >= pathToDestination.points.Length)
                 {
@@ -64,7 +65,7 @@ public class MinionNavigator : MonoBehaviour
             rb2d.MovePosition(newPos);
         }
 
-        // The stuck timer resets only after 0.1 units of movement.
+        // The stuck timer also resets after 0.1 units of movement.
         if (Vector3.Distance(transform.position, lastStepPos) > .1f)
         {
             timeSinceLastStep = 0;

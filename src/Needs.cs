@@ -61,7 +61,8 @@ public class Needs : MonoBehaviour
             if (!navigatingToDeliveryZone && waitToDeliver >= 1)
             {
                 navigator.SetDestination(deliveryZone.transform.position);
-                navigatingToDeliveryZone = true;
+                // Without a path to the ship, the delivery is tried again next frame.
+                navigatingToDeliveryZone = navigator.headedToDestination;
             }
         }
         else
@@ -77,6 +78,11 @@ public class Needs : MonoBehaviour
 
             if (health <= 0)
             {
+                // A follower that starves on its way to a crystal frees it for the others.
+                if (targetFood)
+                {
+                    targetFood.reserved = false;
+                }
                 Destroy(gameObject);
                 return;
             }
@@ -107,7 +113,7 @@ public class Needs : MonoBehaviour
                         if (targetFood)
                         {
                             // Reserving keeps other followers from choosing the same crystal;
-                            // reserved stays set on the Food even if this follower drops it later.
+                            // reserved stays set on the Food if this follower's path to it is rejected.
                             targetFood.reserved = true;
                             navigatingToFood = false;
                         }

@@ -119,21 +119,25 @@ public class ContactTests
     }
 
     [Fact]
-    public void AStarvingFollowerDiesWithItsHealthBar()
+    public void AStarvingFollowerDiesWithItsHealthBarAndFreesTheCrystalItWasHeadedFor()
     {
         Needs follower = null;
+        Food crystal = null;
         Level.Load(() =>
         {
-            Level.Map("###", "#.#", "###");
+            Level.Map("###########", "#.........#", "###########");
             Level.Object("Player", 1.5f, 1.5f, "Player");
             follower = Level.Follower(1.5f, 1.5f, 1);
-            follower.healthRateHungry = 25;
+            follower.healthRateHungry = 2.5f;
+            crystal = Level.Crystal(9.5f, 1.5f);
         });
         HealthBar bar = follower.GetComponentInChildren<HealthBar>();
-        Level.Run(7.5f);
-        Assert.Equal(0.5f, follower.health, 3);
-        Level.Run(1);
+        Level.Run(7.2f);
+        Assert.Equal(0.5f, follower.health, 2);
+        Assert.True(crystal.reserved);
+        Level.Run(0.3f);
         Assert.True(follower == null);
         Assert.True(bar == null);
+        Assert.False(crystal.reserved);
     }
 }
