@@ -86,7 +86,7 @@ public class NavigationTests
             minion = Minion(1.5f, 2.5f);
         });
         minion.SetDestination(new Vector3(2.5f, 1.5f, 0));
-        for (int i = 0; i < 25; i++) { Level.Run(0.02f); System.Console.WriteLine(minion.transform.position + " " + minion.pathIndex + " " + minion.headedToDestination + " " + minion.timeSinceLastStep); }
+        Level.Run(0.5f);
         Assert.True(minion.headedToDestination);
         Level.Run(1);
         Assert.False(minion.headedToDestination);
