@@ -27,7 +27,7 @@ public class Food : MonoBehaviour
 
     public static Food FindClosestFood(Vector3 pos)
     {
-        Food fd = null;
+        Food closestFood = null;
         float dist = float.MaxValue;
         foreach (Food food in AllFood)
         {
@@ -43,14 +43,14 @@ public class Food : MonoBehaviour
                 // Distance is the number of path points, one per cell stepped.
                 float pathDist = path.points.Length;
 
-                if (fd == null || pathDist < dist)
+                if (closestFood == null || pathDist < dist)
                 {
-                    fd = food;
+                    closestFood = food;
                     dist = pathDist;
                 }
             }
         }
         // Null when every food is reserved or unreachable.
-        return fd;
+        return closestFood;
     }
 }
