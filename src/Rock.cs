@@ -59,9 +59,9 @@ public class Rock : MonoBehaviour
                 Vector3 upPoint = contactPoint + Vector3.up * checkDist * Mathf.Sign(contact.normal.y);
                 // This probe follows the full normal direction, scaled per axis rather than by
                 // sign.
-                Vector3 ourNormal = contactPoint + Vector3.right * checkDist * contact.normal.x + Vector3.up * checkDist * contact.normal.y;
+                Vector3 normalPoint = contactPoint + Vector3.right * checkDist * contact.normal.x + Vector3.up * checkDist * contact.normal.y;
 
-                onRockTile = tilemap.WorldToCell(ourNormal);
+                onRockTile = tilemap.WorldToCell(normalPoint);
                 if (!IsRock(onRockTile))
                 {
                     onRockTile = tilemap.WorldToCell(rightPoint);
@@ -72,7 +72,7 @@ public class Rock : MonoBehaviour
                         {
                             // As a last resort, the four direct neighbours of the normal-probe
                             // cell are tried in the order right, left, up, down.
-                            onRockTile = tilemap.WorldToCell(ourNormal);
+                            onRockTile = tilemap.WorldToCell(normalPoint);
                             if (IsRock(onRockTile + Vector3Int.right))
                             {
                                 onRockTile += Vector3Int.right;
