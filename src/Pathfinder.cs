@@ -23,8 +23,7 @@ public class Pathfinder : MonoBehaviour
 
     private int GetTileIndex(Vector3Int coord)
     {
-        // Row-major index over the bounds grid, one cell wider and taller than needed; for
-        // xMin=-2, width term 10, cell (0, yMin+1) gives 1*11+2=13.
+        // Row-major index over the bounds grid, one cell wider and taller than needed.
         return (coord.y-tilemap.cellBounds.yMin) * (tilemap.cellBounds.xMax - tilemap.cellBounds.xMin + 1) + (coord.x-tilemap.cellBounds.xMin);
     }
 
